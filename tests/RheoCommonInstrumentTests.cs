@@ -1,7 +1,6 @@
 namespace CalroVex.Tests
 {
     using System;
-    using System.Collections.Generic;
     using System.IO;
     using System.Linq;
     using System.Windows.Forms;
@@ -29,6 +28,8 @@ namespace CalroVex.Tests
 
         private readonly string missing;
 
+        private readonly string target;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="RheoCommonInstrumentTests" /> class.
         /// </summary>
@@ -38,6 +39,7 @@ namespace CalroVex.Tests
             this.fileA = this.Write("A", "a");
             this.fileB = this.Write("B", "b");
             this.missing = Path.Combine(this.folder, "missing");
+            this.target = Directory.CreateDirectory(Path.Combine(this.folder, "target")).FullName;
         }
 
         [Fact]
@@ -72,12 +74,11 @@ namespace CalroVex.Tests
         [Fact]
         public void CopyCopiesIntoTheChosenFolderAndReportsEachFailure()
         {
-            string target = Directory.CreateDirectory(Path.Combine(this.folder, "target")).FullName;
-            File.WriteAllText(Path.Combine(target, "B"), "old");
-            string errors = this.Copy(target, true);
+            File.WriteAllText(Path.Combine(this.target, "B"), "old");
+            string errors = this.Copy(true);
 
-            Assert.Equal("a", File.ReadAllText(Path.Combine(target, "A")));
-            Assert.Equal("old", File.ReadAllText(Path.Combine(target, "B")));
+            Assert.Equal("a", File.ReadAllText(Path.Combine(this.target, "A")));
+            Assert.Equal("old", File.ReadAllText(Path.Combine(this.target, "B")));
             Assert.Contains("10450", errors);
             Assert.Contains(this.fileB, errors);
             Assert.DoesNotContain(this.fileA, errors);
@@ -86,10 +87,9 @@ namespace CalroVex.Tests
         [Fact]
         public void CopyCopiesNothingWhenTheFolderDialogIsCancelled()
         {
-            string target = Directory.CreateDirectory(Path.Combine(this.folder, "target")).FullName;
-            this.Copy(target, false);
+            this.Copy(false);
 
-            Assert.Empty(Directory.GetFiles(target));
+            Assert.Empty(Directory.GetFiles(this.target));
         }
 
         private string Write(string name, string text)
@@ -108,7 +108,7 @@ namespace CalroVex.Tests
         /// <summary>
         /// Runs Copy of B and A with the folder dialog opening at the target and answered with OK or Cancel.
         /// </summary>
-        private string Copy(string target, bool ok)
+        private string Copy(bool ok)
         {
             EventHandler answer = null;
             answer = (sender, e) =>
@@ -125,7 +125,7 @@ namespace CalroVex.Tests
             TextWriter stderr = Console.Error;
             string current = Environment.CurrentDirectory;
             Console.SetError(errors);
-            Environment.CurrentDirectory = target;
+            Environment.CurrentDirectory = this.target;
             try
             {
                 this.Run(Actions.Copy, this.fileB, this.fileA);
