@@ -102,7 +102,7 @@ namespace CalroVex.RheoCommonContainer
                     break;
 
                 case Actions.LoadToQueue:
-                    this.HandleHistoryEvent(MercuryTestStatus.Test, filenames, true);
+                    this.SendTestsFromResultsFilesToQueue(MercuryTestStatus.Test, filenames, true);
                     break;
             }
         }
@@ -111,13 +111,13 @@ namespace CalroVex.RheoCommonContainer
         /// <summary>
         /// Sends the tests of the given results files to the queue.
         /// </summary>
-        /// <param name="queue">The target status.</param>
+        /// <param name="status">The target status.</param>
         /// <param name="filenames">The results file paths.</param>
         /// <param name="populateSample">True to keep the sample information.</param>
-        private void HandleHistoryEvent(MercuryTestStatus queue, List<string> filenames, bool populateSample)
+        private void SendTestsFromResultsFilesToQueue(MercuryTestStatus status, List<string> filenames, bool populateSample)
         {
             // Any status other than Test or Queue is ignored and nothing is sent.
-            if (queue != MercuryTestStatus.Test && queue != MercuryTestStatus.Queue)
+            if (status != MercuryTestStatus.Test && status != MercuryTestStatus.Queue)
             {
                 return;
             }
