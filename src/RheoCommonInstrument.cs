@@ -133,7 +133,7 @@ namespace CalroVex.RheoCommonContainer
         #region Properties
 
         /// <summary>
-        /// Gets the mercury instrument type
+        /// Gets the mercury instrument
         /// </summary>
         public override IMercuryInstrument TheMercuryInstrument { get; }
 
@@ -151,9 +151,7 @@ namespace CalroVex.RheoCommonContainer
         /// Gets the model type of the mercury instrument.
         /// </summary>
         public InstrumentModels Model => default(InstrumentModels);
-        #endregion
 
-        #region Properties
         /// <inheritdoc/>
         public bool IsOfflineInstance { get;  }
         #endregion
